@@ -199,7 +199,7 @@ public class PlayerScript : MonoBehaviour
             }
             if (peak - landed > 10.88f && isGrounded)
             {
-                healthScript.Damage(1, myTransform);
+                healthScript.Damage(1, myTransform, null);
                 peak = 0;
                 landed = 0;
             }

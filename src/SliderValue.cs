@@ -1,12 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-// Values used by the other sliders to indicate which value to change
-public enum OptionSlider {
-	sfxVol,
-	musicVol
-}
-
 // This script sets the slider's position to the corresponding default of the adjacent value.
 public class SliderValue : MonoBehaviour {
 
