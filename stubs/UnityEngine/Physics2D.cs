@@ -12,6 +12,7 @@ namespace UnityEngine
         internal Vector2 force;
         internal bool sleeping;
         public float gravityScale { get; set; } = 1;
+        public float drag { get; set; }
         public Vector2 velocity { get { return v; } set { v = value; sleeping = false; } }
         public void AddForce(Vector2 f) { force += f; sleeping = false; }
         public void AddForceAtPosition(Vector2 f, Vector2 position) { AddForce(f); }
@@ -265,7 +266,7 @@ namespace UnityEngine
             {
                 Rigidbody2D rb = entry.Key;
                 if (rb.sleeping) continue;
-                rb.velocity += (gravity * rb.gravityScale + rb.force) * dt;
+                rb.velocity = (rb.velocity + (gravity * rb.gravityScale + rb.force) * dt) / (1 + rb.drag * dt);
                 rb.force = Vector2.zero;
                 Vector2 delta = rb.velocity * dt;
                 int steps = Math.Min(20, Math.Max(1, (int)Math.Ceiling(delta.magnitude / 0.1f)));
