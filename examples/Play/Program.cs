@@ -25,6 +25,7 @@ public static class Program
 
     public static void Start()
     {
+        Host.QuitRequested = false;
         Scenes.Register();
         Host.Load(0);
     }
@@ -103,7 +104,13 @@ public static class Program
 
     static string Roots()
     {
-        var sb = new StringBuilder();
+        var sb = new StringBuilder("scene " + Application.loadedLevelName + " timeSinceLevelLoad=" + Time.timeSinceLevelLoad.ToString("0.00", CultureInfo.InvariantCulture)
+            + " timeScale=" + Time.timeScale.ToString(CultureInfo.InvariantCulture) + Environment.NewLine);
+        Game g = Game.current;
+        if (g != null)
+            sb.AppendLine("saved game: sfxVol=" + g.sfxVol + " musicVol=" + g.musicVol + " ShowTooltips=" + g.ShowTooltips + " lastLevelWon=" + g.lastLevelWon
+                + " unlocked=" + string.Join(",", g.levelsUnlocked) + " won=" + string.Join(",", g.levelsWon) + " hearted=" + string.Join(",", g.levelsHearted)
+                + " times=" + string.Join(",", g.levelTimes.Select(t => t.ToString("0.00", CultureInfo.InvariantCulture))));
         foreach (GameObject go in Host.Objects)
             if (go.transform.parent == null && go.activeInHierarchy) sb.AppendLine(go.name + " " + go.transform.position);
         return sb.ToString();

@@ -324,8 +324,8 @@ public static class Scenes
         Make("LevelBoundaries", null, 0, 0, typeof(EdgeCollider2D), typeof(LevelBoundaries)).layer = Layer("Ground");
         Box(Make("Ground", null, 38.4f, -10.56f), 76.8f, 1.92f).gameObject.layer = Layer("Ground");
         Box(Make("Platform", null, 10, -7.6f), 3, 0.4f).gameObject.layer = Layer("Ground");
-        Box(Make("End", null, 74, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
-        Box(Make("Pit", null, 0.8f, -8.6f), 0.6f, 2, true).gameObject.layer = Layer("Ignore Raycast");
+        Box(Make("End", null, 1, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
+        Box(Make("Pit", null, 60, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
         foreach (float x in new[] { 26f, 113f })
             Box(Make("flypoint", null, x, 10), 0.5f, 60, true).gameObject.layer = Layer("flypoint");
         foreach (float x in new[] { 37f, 43f })

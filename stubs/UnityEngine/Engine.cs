@@ -90,23 +90,26 @@ namespace UnityEngine
 
     public static class Input
     {
-        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), before = new HashSet<KeyCode>();
+        static readonly HashSet<KeyCode> held = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
         static float scroll;
         public static Vector3 mousePosition { get; set; }
 
         // The start's side: keys and buttons held or released, a scroll-wheel turn for one frame.
-        public static void Hold(KeyCode key, bool down) { if (down) held.Add(key); else held.Remove(key); }
+        public static void Hold(KeyCode key, bool pressed)
+        {
+            if (pressed ? held.Add(key) : held.Remove(key)) (pressed ? down : up).Add(key);
+        }
         public static void Scroll(float amount) { scroll = amount; }
         internal static void EndFrame()
         {
-            before.Clear();
-            before.UnionWith(held);
+            down.Clear();
+            up.Clear();
             scroll = 0;
         }
 
         public static bool GetKey(KeyCode key) { return held.Contains(key); }
-        public static bool GetKeyDown(KeyCode key) { return held.Contains(key) && !before.Contains(key); }
-        public static bool GetKeyUp(KeyCode key) { return !held.Contains(key) && before.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
         public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
         public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
 

@@ -23,7 +23,7 @@ namespace UnityEngine
         internal static bool inFixedStep;
         internal static float realTime;
 
-        public static bool QuitRequested { get; internal set; }
+        public static bool QuitRequested { get; set; }
         public static int LoadedLevel { get; private set; } = -1;
         internal static int SceneCount { get { return scenes.Count; } }
         internal static string SceneName(int i) { return scenes[i].Key; }
