@@ -127,7 +127,8 @@ public static class Program
 
     static void Show(GameObject go, string indent, StringBuilder sb)
     {
-        sb.AppendLine(indent + go.name + " active=" + go.activeSelf + " position=" + go.transform.position);
+        sb.AppendLine(indent + go.name + " active=" + go.activeSelf + " position=" + go.transform.position
+            + " angle=" + go.transform.eulerAngles.z.ToString("0.#", CultureInfo.InvariantCulture) + " scale=" + go.transform.localScale);
         foreach (Component c in go.GetComponents<Component>())
         {
             if (c is Transform && !(c is RectTransform)) continue;

@@ -215,7 +215,7 @@ public static class Scenes
         var go = Hidden(Bullet("Rocket", Affiliation.Player));
         go.GetComponent<ShotScript>().DisableTime = 1;
         var rs = Add<RocketShotScript>(go);
-        rs.sprites = new[] { blank, blank, blank };
+        rs.sprites = new[] { new Sprite { name = "rocket1" }, new Sprite { name = "rocket2" }, new Sprite { name = "rocket3" } };
         rs.RocketExplosionPrefab = rocketExplosion.transform;
         return go;
     }
@@ -323,8 +323,8 @@ public static class Scenes
         Make("LevelGenerator", null, 0, 0, typeof(RoomPlacement), typeof(MapGenerator), typeof(MeshFilter), typeof(MeshCollider));
         Make("LevelBoundaries", null, 0, 0, typeof(EdgeCollider2D), typeof(LevelBoundaries)).layer = Layer("Ground");
         Box(Make("Ground", null, 38.4f, -10.56f), 76.8f, 1.92f).gameObject.layer = Layer("Ground");
-        Box(Make("Platform", null, 10, -7.6f), 3, 0.4f).gameObject.layer = Layer("Ground");
-        Box(Make("End", null, 1, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
+        Box(Make("Platform", null, 10, -8.8f), 4, 0.4f).gameObject.layer = Layer("Ground");
+        Box(Make("End", null, 11.5f, -7.8f), 1, 1.2f, true).gameObject.layer = Layer("Ignore Raycast");
         Box(Make("Pit", null, 60, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
         foreach (float x in new[] { 26f, 113f })
             Box(Make("flypoint", null, x, 10), 0.5f, 60, true).gameObject.layer = Layer("flypoint");
@@ -348,8 +348,8 @@ public static class Scenes
         Hidden(UI("FullSign", rockets.transform, typeof(Image)));
         Add<GaugeFilledIndicator>(rockets.gameObject);
         var charge = UI("ChargeSlider", UI("Canvas - Weapon GUI", ui).transform, typeof(Slider));
-        UI("Background", charge.transform, typeof(Image));
-        UI("Fill", charge.transform, typeof(Image));
+        UI("ChargeBackground", charge.transform, typeof(Image));
+        UI("ChargeFill", charge.transform, typeof(Image));
         Add<WeaponGUICanvas>(charge);
 
         var canvas = UI("MenuCanvas", ui);
@@ -373,7 +373,7 @@ public static class Scenes
         won.RecordTime = Label("RecordTime", menu.levelWon.transform).transform;
         menu.options = Options(canvas.transform);
 
-        var player = Make("player", null, 3, -9);
+        var player = Make("player", null, 3, -8.7f);
         player.tag = "Player";
         player.layer = Layer("Player");
         player.transform.localScale = new Vector3(0.5f, 0.5f, 1);
