@@ -179,7 +179,9 @@ public static class Scenes
         var turretArm = Make("Arm", turret.transform, 0, 0.2f);
         Audio(Make("BulletSpawn", turretArm.transform, -0.5f, 0));
         Flash(turretArm.transform, -0.6f);
-        turret.GetComponent<TurretScript>().bulletPrefab = Bullet("EnemyBullet", Affiliation.Enemy).transform;
+        var enemyBullet = Bullet("EnemyBullet", Affiliation.Enemy);
+        enemyBullet.GetComponent<ShotScript>().DisableTime = 2;
+        turret.GetComponent<TurretScript>().bulletPrefab = enemyBullet.transform;
         turret.GetComponent<TurretScript>().pickUpPrefab = pickup.transform;
 
         zombie = Enemy<ZombieScript>("Zombie", 1, 0.4f, 0.8f, 1, "Enemies", 0);
@@ -329,7 +331,7 @@ public static class Scenes
         foreach (float x in new[] { 26f, 113f })
             Box(Make("flypoint", null, x, 10), 0.5f, 60, true).gameObject.layer = Layer("flypoint");
         foreach (float x in new[] { 37f, 43f })
-            Box(Make("edge", null, x, -8.6f), 0.3f, 2, true).gameObject.layer = Layer("edge");
+            Box(Make("edge", null, x, 10), 0.3f, 40, true).gameObject.layer = Layer("edge");
 
         var ui = Make("Levels UI", null).transform;
         var hud = UI("Canvas - HUD", ui);
