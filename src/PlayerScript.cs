@@ -662,10 +662,14 @@ public class PlayerScript : MonoBehaviour
         {
             if (pickUp)
             {
+                selectedPickups[0].selected = true;
             }
 
             if (selectedPickups[0].pickedUp)
             {
+                playerWeapons.Equip(selectedPickups[0].type);
+                Destroy(selectedPickups[0].gameObject);
+                selectedPickups.RemoveAt(0);
             }
         }
     }

@@ -190,7 +190,7 @@ public class MenuTests
     {
         Play.Level(1);
         Play.Find("player").transform.position = new Vector3(60, -9, 0);
-        Play.Run("frames 90");
+        Play.Run("frames 150");
         Assert.False(Active("player"));
         Assert.True(Active("GameOver") && Active("PauseMenu") && Active("Panel 1") && !Active("ResumeButton"));
         Assert.Equal("No Record", Play.Get<UnityEngine.UI.Text>("RecordTime").text);

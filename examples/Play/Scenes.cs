@@ -131,7 +131,7 @@ public static class Scenes
         var pick = Add<PickupScript>(pickup);
         pick.pistolSprite = new Sprite { name = "pistol" };
         pick.qMGunSprite = new Sprite { name = "minigun" };
-        Body(pickup, 1);
+        Body(pickup, 1, 5);
         Add<CircleCollider2D>(pickup).isTrigger = true;
         Add<CircleCollider2D>(pickup).radius = 0.2f;
 

@@ -35,8 +35,10 @@ namespace UnityEngine
         // Loads a scene at once, as the start does for scene 0; scripts load through Application.
         public static void Load(int index)
         {
-            foreach (GameObject go in objects.ToArray())
-                if (go.transform.parent == null && !kept.Contains(go)) Kill(go);
+            // Objects made while the scene is put out (a rocket's OnDisable blast) go with it.
+            for (int pass = 0; pass < 10 && objects.Exists(go => go.transform.parent == null && !kept.Contains(go)); pass++)
+                foreach (GameObject go in objects.ToArray())
+                    if (go.transform.parent == null && !kept.Contains(go)) Kill(go);
             doomed.RemoveAll(d => d.Key.dead);
             Physics2D.Reset();
             Time.timeSinceLevelLoad = 0;
