@@ -111,6 +111,9 @@ public static class Program
             sb.AppendLine("saved game: sfxVol=" + g.sfxVol + " musicVol=" + g.musicVol + " ShowTooltips=" + g.ShowTooltips + " lastLevelWon=" + g.lastLevelWon
                 + " unlocked=" + string.Join(",", g.levelsUnlocked) + " won=" + string.Join(",", g.levelsWon) + " hearted=" + string.Join(",", g.levelsHearted)
                 + " times=" + string.Join(",", g.levelTimes.Select(t => t.ToString("0.00", CultureInfo.InvariantCulture))));
+        float sfx, music;
+        if (Scenes.mixer.GetFloat("SFXvol", out sfx) && Scenes.mixer.GetFloat("MusicVol", out music))
+            sb.AppendLine("mixer: SFXvol=" + sfx + " MusicVol=" + music);
         foreach (GameObject go in Host.Objects)
             if (go.transform.parent == null && go.activeInHierarchy) sb.AppendLine(go.name + " " + go.transform.position);
         return sb.ToString();

@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 
 public static class Scenes
 {
-    static readonly AudioMixer mixer = new AudioMixer { name = "Mixer" };
+    public static readonly AudioMixer mixer = new AudioMixer { name = "Mixer" };
     static readonly Sprite blank = new Sprite { name = "blank" };
     static readonly AudioClip sound = AudioClip.Create("blank", 22050, 1, 44100, false);
     static Transform prefabs;
