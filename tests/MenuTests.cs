@@ -162,7 +162,7 @@ public class MenuTests
     {
         Play.Level(1);
         File.Delete(SaveFile);
-        Play.Run("hold D", "frames 60", "hold Space", "frames 60");
+        Play.Run("hold A", "frames 20", "hold Space", "frames 60");
         Assert.True(Active("LevelWon") && Active("markA") && Active("checkmark") && Active("checkmark 2"));
         Assert.True(Game.current.levelsWon[0] && Game.current.levelsUnlocked[1] && Game.current.levelsHearted[0]);
         Assert.Equal(1, Game.current.lastLevelWon);
@@ -179,7 +179,7 @@ public class MenuTests
         Play.Level(1);
         Game.current.levelTimes[0] = 0.01f;
         Play.Get<HealthScript>("player").WasHurt = true;
-        Play.Run("hold D", "frames 60", "hold Space", "frames 60");
+        Play.Run("hold A", "frames 20", "hold Space", "frames 60");
         Assert.True(Active("markC") && !Active("markA") && !Active("checkmark"));
         Assert.False(Game.current.levelsHearted[0]);
         Assert.Equal(0.01f, Game.current.levelTimes[0]);

@@ -31,7 +31,11 @@ public static class Program
     }
 
     static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
-    static KeyCode Key(string s) { return (KeyCode)Enum.Parse(typeof(KeyCode), s, true); }
+    static KeyCode Key(string s)
+    {
+        if (!char.IsLetter(s[0])) throw new ArgumentException(s); // a number would pass as a key's index
+        return (KeyCode)Enum.Parse(typeof(KeyCode), s, true);
+    }
 
     // Runs one command; returns what it prints.
     public static string Run(string line)
@@ -151,12 +155,14 @@ public static class Program
     static void Value(StringBuilder sb, string name, Func<object> get, Type type)
     {
         bool simple = type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Vector2)
-            || type == typeof(Vector3) || type == typeof(Color) || typeof(Object).IsAssignableFrom(type);
+            || type == typeof(Vector3) || type == typeof(Color) || type == typeof(Vector2[]) || typeof(Object).IsAssignableFrom(type);
         if (!simple) return;
         object v;
         try { v = get(); }
         catch (TargetInvocationException) { return; }
         if (v is float f) v = f.ToString("0.###", CultureInfo.InvariantCulture);
+        if (v is Vector2[] points) v = points.Length + " points";
+        if (v is Mesh m) v = m.vertices.Length + " vertices, " + m.triangles.Length / 3 + " triangles, " + m.uv.Length + " uv";
         if (v is string s && s.Contains(' ')) v = "\"" + s.Replace(Environment.NewLine, " ") + "\"";
         sb.Append(" " + name + "=" + (v is Object o ? (o ? o.name : "null") : v ?? "null"));
     }

@@ -326,7 +326,7 @@ public static class Scenes
         Make("LevelBoundaries", null, 0, 0, typeof(EdgeCollider2D), typeof(LevelBoundaries)).layer = Layer("Ground");
         Box(Make("Ground", null, 38.4f, -10.56f), 76.8f, 1.92f).gameObject.layer = Layer("Ground");
         Box(Make("Platform", null, 10, -8.8f), 4, 0.4f).gameObject.layer = Layer("Ground");
-        Box(Make("End", null, 11.5f, -7.8f), 1, 1.2f, true).gameObject.layer = Layer("Ignore Raycast");
+        Box(Make("End", null, 1, -5), 1, 1.2f, true).gameObject.layer = Layer("Ignore Raycast");
         Box(Make("Pit", null, 60, -8.6f), 1, 2, true).gameObject.layer = Layer("Ignore Raycast");
         foreach (float x in new[] { 26f, 113f })
             Box(Make("flypoint", null, x, 10), 0.5f, 60, true).gameObject.layer = Layer("flypoint");
