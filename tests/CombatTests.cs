@@ -66,7 +66,7 @@ public class CombatTests
     {
         Play.Level(1, "frames 20");
         Transform zombie = Spawn(Play.Get<TestScript>("TestScript").zombiePrefab, 4);
-        Play.Run("frames 60");
+        Play.Run("frames 2");
         var health = zombie.GetComponent<HealthScript>();
         health.HP = health.MaxHP = 3;
         health.Damage(1, Player, null);

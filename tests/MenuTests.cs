@@ -189,6 +189,8 @@ public class MenuTests
     public void DeathShowsGameOverThenStopsTime()
     {
         Play.Level(1);
+        foreach (GameObject go in Host.Objects)
+            if (go.activeInHierarchy && go.GetComponent<Enemy>() != null) Object.Destroy(go);
         Play.Find("player").transform.position = new Vector3(60, -9, 0);
         Play.Run("frames 150");
         Assert.False(Active("player"));

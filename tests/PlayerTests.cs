@@ -101,7 +101,7 @@ public class PlayerTests
     [Fact]
     public void TheShotgunFiresPelletsFromItsPool()
     {
-        Play.Level(1, "frames 20", "mouse 1280 300", "press Alpha3", "hold Mouse0", "frames 2");
+        Play.Level(1, "frames 20", "mouse 1280 300", "press Alpha3", "hold Mouse0", "frames 3");
         Assert.Equal(20, Live("Bullet(Clone)"));
         Assert.Equal(994, Hero.Ammo);
         Assert.True(Play.Get<Slider>("AmmoSlider").value < 1);

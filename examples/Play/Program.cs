@@ -77,8 +77,15 @@ public static class Program
     }
 
     // What a UI control wired in the scene does: calls METHOD on the component of OBJECT that has it.
+    // A button handed in as ARG (a level's) is the one clicked: one that is not interactable does nothing.
     static void Click(string name, string method, string arg)
     {
+        UnityEngine.UI.Button button = arg == null ? null : Named(arg)?.GetComponent<UnityEngine.UI.Button>();
+        if (button != null && !button.interactable)
+        {
+            Console.Error.WriteLine(arg + " is not interactable");
+            return;
+        }
         GameObject go = GameObject.Find(name);
         foreach (Component c in go == null ? new Component[0] : go.GetComponents<Component>())
         {
