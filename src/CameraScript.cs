@@ -184,11 +184,12 @@ public class CameraScript : MonoBehaviour
 			Camera.main.orthographicSize = oSize/1.5f;
 		}
 		
-		// A map smaller than the screen is centred: 160 tiles give x = 160 × 0.64 / 2 = 51.2.
+		// A map smaller than the screen is centred: 160 tiles give x = 160 × 0.64 / 2 = 51.2; the map
+		// lies below y = 0, so its centre is at negative y.
 		if (Screen.width > MapSize.x * 32 * oDenom)
 			targetX = MapSize.x*0.64f/2;
 		if (Screen.height > MapSize.y * 32 * oDenom)
-			targetY = MapSize.y*0.64f/2;
+			targetY = -MapSize.y*0.64f/2;
 
 		myTransform.position = new Vector3(targetX, targetY, transform.position.z);
 	}

@@ -39,7 +39,7 @@ public class ExplosionScript : MonoBehaviour {
             {
                 if (col[i].GetComponent<Rigidbody2D>() != null && col[i].gameObject.layer != LayerMask.NameToLayer("Bullet"))
                 {
-                    col[i].GetComponent<Rigidbody2D>().AddForce((myTransform.position - col[i].transform.position).normalized * Force);
+                    col[i].GetComponent<Rigidbody2D>().AddForce((col[i].transform.position - myTransform.position).normalized * Force);
                 }
 
                 HealthScript health = col[i].transform.GetComponent<HealthScript>();

@@ -8,7 +8,7 @@ public class HUDResizeScript : MonoBehaviour {
     {
         myTransform = GetComponent<RectTransform>();
         float scale = Screen.height/720f;
-        transform.localScale = new Vector2(scale* transform.localScale.x, scale* transform.localScale.x);
+        transform.localScale = new Vector2(scale* transform.localScale.x, scale* transform.localScale.y);
         if(myTransform.anchorMin.x == 0 && myTransform.anchorMax.x == 0)
             transform.position = new Vector2(transform.position.x*scale, transform.position.y * scale + (1-scale) * Screen.height);
         else if(myTransform.anchorMin.x == 1 && myTransform.anchorMax.x == 1)

@@ -318,7 +318,7 @@ public class HealthScript : MonoBehaviour
                 Damage(1, altTrans, col.collider);
                 if (HP <= 0)
                 {
-                    Physics2D.IgnoreLayerCollision(gameObject.layer, col.gameObject.layer);
+                    Physics2D.IgnoreCollision(col.otherCollider, col.collider);
                 }
             }
 

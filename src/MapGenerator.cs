@@ -109,7 +109,8 @@ public class MapGenerator : MonoBehaviour {
 	void BuildMesh(){
 		for (int x = 0; x < blocks.GetLength(0); x++) {
 			for (int y = 0; y < blocks.GetLength (1); y++) {
-				GenCollider (x, y);
+				if (blocks [x, y] != 0)
+					GenCollider (x, y);
 				GenSquare (x, y, tiles [(int)map [x, y].x, (int)map [x, y].y]);
 			}
 		}

@@ -98,6 +98,7 @@ public class MuzzleFlashScript : MonoBehaviour {
         }
         else
         {
+            myRenderer.color = Color.white;
             if (light != null)
             {
                 light.enabled = true;

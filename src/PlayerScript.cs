@@ -203,6 +203,10 @@ public class PlayerScript : MonoBehaviour
                 peak = 0;
                 landed = 0;
             }
+            if (isGrounded)
+            {
+                peak = myTransform.position.y;
+            }
             // Check if player wants to jump
 
             if (Mathf.Abs(myRigidbody.velocity.x) > 0.01f && !footsteps.isPlaying && isGrounded)

@@ -65,7 +65,7 @@ public class QuinMGunScript : FirearmScript {
         {
             chargeTimer -= Time.deltaTime;
             myAudio.pitch = 1.1f;
-            if (Time.timeScale != 0)
+            if (Time.timeScale != 0 && !myAudio.isPlaying)
             {
                 myAudio.PlayOneShot(ChargeSound);
             }

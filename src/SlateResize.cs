@@ -9,7 +9,7 @@ public class SlateResize : MonoBehaviour {
 		float ratio = (Screen.height / 720.0f);
 		if(ratio < 1)
 			ratio = 1;
-		transform.localScale = new Vector2(ratio * transform.localScale.x, ratio * transform.localScale.x);
+		transform.localScale = new Vector2(ratio * transform.localScale.x, ratio * transform.localScale.y);
 		SlideInScript slide = GetComponent<SlideInScript>();
 		if (slide != null){
 			slide.EndPos = new Vector2(slide.EndPos.x * ratio, slide.EndPos.y * ratio);

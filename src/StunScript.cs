@@ -90,7 +90,7 @@ public class StunScript : MonoBehaviour {
                 }
                 else if (playerScript.GoingLeft() && xDir == 0)
                 {
-                    xDir = -1;
+                    xDir = 1;
                 }
 
                 playerScript.StopMovement(true);
@@ -195,5 +195,6 @@ public class StunScript : MonoBehaviour {
         //Removing Layer ignore
         Physics2D.IgnoreLayerCollision(gameObject.layer, LayerMask.NameToLayer("Enemies"), false);
         Physics2D.IgnoreLayerCollision(gameObject.layer, LayerMask.NameToLayer("FlyingEnemies"), false);
+        Physics2D.IgnoreLayerCollision(gameObject.layer, LayerMask.NameToLayer("Bullet"), false);
     }
 }

@@ -59,6 +59,8 @@ public class CombatTests
         Assert.False(Physics2D.GetIgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Enemies")));
         PlayerHealth.Damage(1, Player, null);
         Assert.Equal(3, PlayerHealth.HP);
+        Play.Run("press Escape", "frames 1");
+        Assert.False(Physics2D.GetIgnoreLayerCollision(LayerMask.NameToLayer("Player"), LayerMask.NameToLayer("Bullet")));
     }
 
     [Fact]
@@ -201,7 +203,8 @@ public class CombatTests
         Assert.Equal(80 * 44 * 4, mesh.vertices.Length);
         Assert.Equal(80 * 44 * 6, mesh.triangles.Length);
         Assert.Equal(mesh.vertices.Length, mesh.uv.Length);
-        Assert.NotEmpty(Play.Get<MeshCollider>("LevelGenerator").sharedMesh.vertices);
+        // Faces only around solid tiles: four solid rows, each with 80 tops, 80 bottoms and two ends.
+        Assert.Equal(4 * 162 * 4, Play.Get<MeshCollider>("LevelGenerator").sharedMesh.vertices.Length);
         Vector2[] edge = Play.Get<EdgeCollider2D>("LevelBoundaries").points;
         Assert.Equal(new Vector2(76.8f, 34.56f), edge[2]);
         Assert.Equal(edge[0], edge[4]);

@@ -22,7 +22,7 @@ public class ExtrasTests
         Assert.InRange(Cam.position.x, 8.4f, 9.9f);
         Play.Get<CameraScript>("Main Camera").MapSize = new Vector2(10, 5);
         Play.Run("frames 2");
-        Assert.Equal(new Vector3(3.2f, 1.6f, 0), Cam.position);
+        Assert.Equal(new Vector3(3.2f, -1.6f, 0), Cam.position);
     }
 
     [Fact]

@@ -203,8 +203,11 @@ public class PlayerTests
         Play.Level(1, "frames 1");
         Transform blast = Hero.Rockets.BulletPrefab.GetComponent<RocketShotScript>().RocketExplosionPrefab;
         Transform zombie = Object.Instantiate(Play.Get<TestScript>("TestScript").zombiePrefab, Player.position + new Vector3(1, 0, 0), Quaternion.identity);
-        Object.Instantiate(blast, Player.position, Quaternion.identity);
-        Play.Run("frames 60");
+        float x = Player.position.x;
+        Object.Instantiate(blast, Player.position + new Vector3(-0.5f, 0, 0), Quaternion.identity);
+        Play.Run("frames 3");
+        Assert.True(Player.position.x > x + 1);
+        Play.Run("frames 57");
         Assert.Equal(4, Play.Get<HealthScript>("player").HP);
         Assert.True(zombie == null);
         Play.Run("frames 70");

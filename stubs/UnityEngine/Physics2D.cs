@@ -131,6 +131,7 @@ namespace UnityEngine
     public class Collision2D
     {
         public Collider2D collider { get; internal set; }
+        public Collider2D otherCollider { get; internal set; }
         public GameObject gameObject { get { return collider.gameObject; } }
         public Transform transform { get { return collider.transform; } }
     }
@@ -331,8 +332,8 @@ namespace UnityEngine
             }
             else
             {
-                Host.SendTo(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = b });
-                Host.SendTo(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = a });
+                Host.SendTo(a.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = b, otherCollider = a });
+                Host.SendTo(b.gameObject, "OnCollision" + phase + "2D", new Collision2D { collider = a, otherCollider = b });
             }
         }
     }
