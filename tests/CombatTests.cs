@@ -1,4 +1,4 @@
-// J11-J16: damage and death, the turret, the saucer, the pin, zombies and spawners, level generation.
+// Damage and death, the turret, the saucer, the pin, zombies and spawners, level generation.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// J17, J19-J21: the camera, HUD and effects, pickups and the test keys.
+// The camera, HUD and effects, pickups and the test keys.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// J1-J5 and J18: start-up and saved progress, menus, level select, options, unlock keys, level end.
+// Start-up and saved progress, menus, level select, options, unlock keys, level end.
 using System.IO;
 using UnityEngine;
 using UnityEngine.Audio;

@@ -1,4 +1,4 @@
-// J6-J10: the hero's movement, gun switching, firearms, the minigun and the rockets.
+// The hero's movement, gun switching, firearms, the minigun and the rockets.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
