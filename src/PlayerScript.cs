@@ -624,7 +624,7 @@ public class PlayerScript : MonoBehaviour
     {
         float x = Mathf.Abs(myTransform.localScale.x);
         Vector3 mPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - myTransform.position;
-        bool prEv = faceLeft; // Prev setting
+        bool prevFaceLeft = faceLeft;
 
         // Look left
         if (mPos.x < 0)
@@ -635,7 +635,7 @@ public class PlayerScript : MonoBehaviour
 
         animator.SetBool("FaceLeft", faceLeft);
 
-        if (faceLeft && !prEv)
+        if (faceLeft && !prevFaceLeft)
         {
             myTransform.localScale = new Vector3(
                 x,
@@ -646,7 +646,7 @@ public class PlayerScript : MonoBehaviour
 
             playerWeapons.FlipGuns(faceLeft);
         }
-        else if (!faceLeft && prEv)
+        else if (!faceLeft && prevFaceLeft)
         {
             myTransform.localScale = new Vector3(
                 -1f * x,

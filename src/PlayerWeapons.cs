@@ -52,7 +52,7 @@ public class PlayerWeapons : MonoBehaviour
             transform.rotation
         );
 
-        GameObject Watergun = Instantiate(
+        GameObject qMGun = Instantiate(
             QMGunPrefab,
             player.position,
             transform.rotation
@@ -77,7 +77,7 @@ public class PlayerWeapons : MonoBehaviour
         );
 
         weapons.Add(pistol);
-        weapons.Add(Watergun);
+        weapons.Add(qMGun);
         weapons.Add(shotgun);
         weapons.Add(sniper);
         weapons.Add(rocket);

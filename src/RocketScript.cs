@@ -15,7 +15,7 @@ public class RocketScript : FirearmScript {
     AudioSource myAudio;
     PlayerWeapons playerWeapons;
 
-    public int ShotScript()
+    public int GetShot()
     {
         return Shot;
     }
