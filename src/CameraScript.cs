@@ -108,7 +108,7 @@ public class CameraScript : MonoBehaviour
 				// the window.
 				float mx = Mathf.Clamp(mouse.x, Screen.width * 0, Screen.width * 1);
 				float my = Mathf.Clamp(mouse.y, Screen.height * 0, Screen.height * 1);
-				Vector2 mp = (Vector2)GetComponent<Camera>().ScreenToWorldPoint(new Vector2(mx, my));
+				Vector2 mp = GetComponent<Camera>().ScreenToWorldPoint(new Vector2(mx, my));
 
 				if (CheckXMargin())
                 {

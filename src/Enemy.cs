@@ -34,7 +34,7 @@ public abstract class Enemy : MonoBehaviour {
 			// chance of creating a hidden pickup.
 			if (Random.Range(0, 100) > 90)
 			{
-				pickUp = Instantiate(pickUpPrefab) as Transform;
+				pickUp = Instantiate(pickUpPrefab);
 				pickUp.gameObject.SetActive(false);
 			}
 		}

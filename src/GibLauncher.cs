@@ -12,7 +12,7 @@ public class GibLauncher : MonoBehaviour {
 	float timer = 1;
 
 	void OnEnable () {
-		GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2((float)Random.Range(-range, range), (float)Random.Range(range/2, range)), new Vector2(transform.position.x + Random.Range(-1f, 1f), transform.position.y + Random.Range(-1f, 1f)));
+		GetComponent<Rigidbody2D>().AddForceAtPosition(new Vector2(Random.Range(-range, range), Random.Range(range/2, range)), new Vector2(transform.position.x + Random.Range(-1f, 1f), transform.position.y + Random.Range(-1f, 1f)));
 		myRender = GetComponent<Renderer>();
 	}
 

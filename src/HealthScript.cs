@@ -113,14 +113,14 @@ public class HealthScript : MonoBehaviour
         {
             if ((ExplosionPrefab != null && explosion == null) && !exploded)
             {
-                explosion = (Transform)Instantiate(ExplosionPrefab, myTransform.position, Quaternion.identity);
+                explosion = Instantiate(ExplosionPrefab, myTransform.position, Quaternion.identity);
             }
             if ((SmokeDustPrefab != null && smokeDust == null) && !exploded)
             {
-                smokeDust = (Transform)Instantiate(SmokeDustPrefab, myTransform.position, Quaternion.identity);
+                smokeDust = Instantiate(SmokeDustPrefab, myTransform.position, Quaternion.identity);
                 smokeDust.position = new Vector2(myTransform.position.x, myTransform.position.y - 0.32f);
                 smokeDust.localScale *= UnityEngine.Random.Range(dustSize.x, dustSize.y);
-                smokeDust.eulerAngles = new Vector3(0, 0, (float)UnityEngine.Random.Range(0, 359));
+                smokeDust.eulerAngles = new Vector3(0, 0, UnityEngine.Random.Range(0, 359));
             }
             if (!exploded && ReleaseShockwave)
             {

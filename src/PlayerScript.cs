@@ -289,7 +289,7 @@ public class PlayerScript : MonoBehaviour
         {
             if (AmmoSlider != null)
             {
-                AmmoSlider.value = (float)Ammo / (float)StartAmmo;
+                AmmoSlider.value = (float)Ammo / StartAmmo;
             }
             if (RocketSlider != null)
             {

@@ -80,6 +80,6 @@ public class RocketShotScript : MonoBehaviour {
     {
         
         moveScript.Speed = 10;
-        Transform instExp = (Transform)Instantiate(RocketExplosionPrefab, myTransform.position, Quaternion.identity);
+        Instantiate(RocketExplosionPrefab, myTransform.position, Quaternion.identity);
     }
 }

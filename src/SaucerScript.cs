@@ -193,7 +193,7 @@ public class SaucerScript : FlyingEnemy
                     if(i == vtx-1)
                     {
                         point.localPosition = vct;
-                        hit = (bool)Physics2D.Linecast(attack.position, point.position, 1 << LayerMask.NameToLayer("Player"));
+                        hit = Physics2D.Linecast(attack.position, point.position, 1 << LayerMask.NameToLayer("Player"));
                     }
                 }
 

@@ -8,7 +8,7 @@ public class SlideInScript : MonoBehaviour {
 	
 	void OnEnable() {
 		if (rTransform == null) rTransform = GetComponent<RectTransform>();
-		StartPos = new Vector2(rTransform.anchoredPosition.x, (float)(Screen.height * 2));
+		StartPos = new Vector2(rTransform.anchoredPosition.x, Screen.height * 2);
 		rTransform.anchoredPosition = StartPos;
 	}
 	

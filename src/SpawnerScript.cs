@@ -25,7 +25,7 @@ public class SpawnerScript : MonoBehaviour {
         {
             if (enemies[i] == null)
             {
-                enemies[i] = ((Transform)Instantiate(enemyPrefab));
+                enemies[i] = Instantiate(enemyPrefab);
                 enemies[i].gameObject.SetActive(false);
             }
         }

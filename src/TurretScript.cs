@@ -63,9 +63,9 @@ public class TurretScript : Enemy {
             {
                 if(burstAmount < BurstAmount)
                 {
-                    Transform bullet = (Transform)Instantiate(bulletPrefab, bulletSpawn.position, armTransform.rotation);
+                    Transform bullet = Instantiate(bulletPrefab, bulletSpawn.position, armTransform.rotation);
                     MoveScript bScript = bullet.GetComponent<MoveScript>();
-                    bScript.Direction = (Vector2)(bullet.position-armTransform.position);
+                    bScript.Direction = bullet.position-armTransform.position;
                     shotTimer = ShotDelay;
                     burstAmount ++;
 

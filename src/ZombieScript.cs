@@ -15,11 +15,11 @@ public class ZombieScript : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
       
-        bool groundedCenter = (bool)Physics2D.Linecast(myTransform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground"));
-        bool groundedRight = (bool)Physics2D.Linecast(new Vector2(myTransform.position.x+0.09f, myTransform.position.y), 
+        bool groundedCenter = Physics2D.Linecast(myTransform.position, groundCheck.position, 1 << LayerMask.NameToLayer("Ground"));
+        bool groundedRight = Physics2D.Linecast(new Vector2(myTransform.position.x+0.09f, myTransform.position.y), 
                                           new Vector2(groundCheck.position.x+0.12f,groundCheck.position.y), 
                                           1 << LayerMask.NameToLayer("Ground"));
-        bool groundedLeft = (bool)Physics2D.Linecast(new Vector2(myTransform.position.x-0.09f, myTransform.position.y), 
+        bool groundedLeft = Physics2D.Linecast(new Vector2(myTransform.position.x-0.09f, myTransform.position.y), 
                                           new Vector2(groundCheck.position.x-0.12f,groundCheck.position.y), 
                                           1 << LayerMask.NameToLayer("Ground"));
         if(groundedCenter || groundedRight || groundedLeft)
