@@ -35,8 +35,6 @@ public class CameraScript : MonoBehaviour
 	
 	void Awake(){
 
-		float sizeDiff = 1;
-
 		// Orthographic size is half the view height in world units: 1080 pixels gives 10.8 / 2 =
 		// 5.4, while screens under 540 pixels drop oDenom to 1, so 480 pixels gives 4.8.
 		oDenom = 2;
@@ -92,7 +90,7 @@ public class CameraScript : MonoBehaviour
 
 	void TrackPlayer(){
 		shookX = false;
-		shookX = false;
+		shookY = false;
 
 	    float targetX = myTransform.position.x;
 		float targetY = myTransform.position.y;

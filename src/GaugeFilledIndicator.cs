@@ -32,9 +32,6 @@ public class GaugeFilledIndicator : MonoBehaviour {
 
         if(play)
         {
-            int dir = 1;
-            if(myTransform.eulerAngles.z > 0.99)
-                dir = -1;
             float val = Mathf.LerpAngle(baseAngles.z, baseAngles.z + Random.Range(-2, 1), 0.4f);
             myTransform.eulerAngles = new Vector3(myTransform.eulerAngles.x, myTransform.eulerAngles.y, val);
         }

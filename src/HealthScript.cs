@@ -263,8 +263,7 @@ public class HealthScript : MonoBehaviour
 
                 if (me is SaucerScript)
                 {
-                    SaucerScript Ss = me as SaucerScript;
-                    Ss.EndLife();
+                    (me as SaucerScript).EndLife();
                 }
                 if (me != null)
                 {

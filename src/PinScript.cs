@@ -302,7 +302,7 @@ public class PinScript : GroundEnemy {
 		{
 			if (playerTransform != null)
 			{
-				float dis = Vector3.Distance(myTransform.position, playerTransform.position);;
+				float dis = Vector3.Distance(myTransform.position, playerTransform.position);
 				// Default mode jumps only when the hero is farther than jumpDist, the enemy is
 				// grounded and cd has run out.
 				if (dis > jumpDist && GroundCheck() && cd <= 0)

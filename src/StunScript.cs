@@ -108,7 +108,6 @@ public class StunScript : MonoBehaviour {
             stuntimer -= Time.deltaTime;
             if (UnhittableOnStun)
             {
-                this.col = null;
                 this.col = col;
                 isInv = true;
                 Invincible();

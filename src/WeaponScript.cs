@@ -69,9 +69,7 @@ public abstract class WeaponScript : MonoBehaviour, IRotatable
 
         Vector3 dir = Camera.main.ScreenToWorldPoint(Input.mousePosition) - myTransform.position;
 
-        Vector2 v1 = Vector2.right * -1;
         Vector2 v2 = new Vector2(dir.x, dir.y);
-        float angle = Vector2.Angle(v1, v2);
 
         float newAngleZ = 0;
 
@@ -105,7 +103,6 @@ public abstract class WeaponScript : MonoBehaviour, IRotatable
 
         }
 
-        angle = newAngleZ;
         dirOld = v2;
 
         oldEulerAngleZ = myTransform.eulerAngles.z;        
@@ -316,10 +313,9 @@ public abstract class FirearmScript : WeaponScript, IShootable
         float spreadY = Random.Range(-spread, spread);
 
         //direction calculation
-        Vector2 euler = new Vector3(spreadX + myTransform.eulerAngles.x, spreadY + myTransform.eulerAngles.y, myTransform.eulerAngles.z);
         // The bullet's direction runs from the weapon's pivot through the muzzle point, jittered
         // by up to spread on each axis.
-        Vector2 angle = new Vector3(spawnPoint.position.x + spreadX, spawnPoint.position.y + spreadY, 0) - myTransform.position;
+        Vector2 bulletDir = new Vector3(spawnPoint.position.x + spreadX, spawnPoint.position.y + spreadY, 0) - myTransform.position;
 
         // The cooldown is set for every stream and before the pool check, so a full volley still
         // waits one firingRate and the wait starts even when no bullet is available.
@@ -365,7 +361,7 @@ public abstract class FirearmScript : WeaponScript, IShootable
         var moveBullet = bullet.gameObject.GetComponent<MoveScript>();
         if (moveBullet != null)
         {
-            moveBullet.Direction = angle.normalized;
+            moveBullet.Direction = bulletDir.normalized;
         }
 
         //call that dirty recoil function
