@@ -63,9 +63,9 @@ public class SniperScript : FirearmScript
         if (shootCoolDown > 0)
         {
             shootCoolDown -= Time.deltaTime;
-            // Because firingRate is 2.75, this is true on the first frame after a shot, so the
-            // sound starts right away.
-            if (shootCoolDown < 2.75f && !reloadPlayed)
+            // The cooldown starts at firingRate, so this is true on the first frame after a shot
+            // and the sound starts right away.
+            if (shootCoolDown < firingRate && !reloadPlayed)
             {
                 myAudio.PlayOneShot(ReloadSound);
                 reloadPlayed = true;
